@@ -42,7 +42,9 @@ public class ContinueScreen : MonoBehaviour {
 
 		watchAdAnimator.SetBool ("WatchAd", true);
 
-		audioSource.Play ();
+		if (PlayerPrefsManager.GetSound () != "off") {
+			audioSource.Play ();
+		}
 
 	}
 

@@ -161,7 +161,7 @@ public class DailyRewardManager : MonoBehaviour {
                 startTime = TimeSpan.Parse(PlayerPrefsManager.GetTime());
                 // The wait length comes from the hours, minutes and seconds fields set in the
                 // Inspector.
-                endTime = TimeSpan.Parse(hours + ":" + minutes + ":" + seconds);
+                endTime = new TimeSpan(hours, minutes, seconds);
                 TimeSpan currentTime = TimeSpan.Parse(GetCurrentTime());
                
                 // Time since the claim on the same day; claimed at 10:00 with a 24:00:00 wait, at
