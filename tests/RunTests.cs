@@ -71,7 +71,7 @@ public class DifficultyTests : GameTest
             Assert.InRange(turner.turningSpeed, 60, 150);
             Assert.Contains(turner.turningDirection, new[] { -1, 1 });
             Assert.Equal(size * 0.535f, turner.transform.Find("Visual").localScale.x, 3);
-            Assert.Empty(turner.obstacles.Where(o => turner.index < 5));
+            Assert.True(turner.index >= 5 || turner.obstacles.Count == 0);
             foreach (GameObject obstacle in turner.obstacles)
             {
                 Transform body = obstacle.transform.Find("Obstacle");
