@@ -28,11 +28,10 @@ public class CameraController : MonoBehaviour {
 
             transform.position = Vector3.MoveTowards(transform.position, targetPosition, step);
 
-            // Snaps to the turner itself, not to the clamped target position, and stops following
-            // once within the squared threshold.
-            if (Vector3.SqrMagnitude(transform.position - target.position) <= threshold)
+            // Snaps to the target position and stops following once within the squared threshold.
+            if (Vector3.SqrMagnitude(transform.position - targetPosition) <= threshold)
             {
-                transform.position = target.position;
+                transform.position = targetPosition;
                 target = null;
             }
         }
