@@ -16,6 +16,9 @@ public static class Program
     // Full-screen panels of the canvas, bottom to top: a tap reaches the top one that is shown
     private static readonly string[] Panels = { "PlayArea", "MainScreen", "GameOverScreen", "PauseScreen", "CustomizeScreen", "ContinueScreen", "GameOverBlocker", "Fader", "SettingsDialog", "QuitDialog" };
 
+    // The panel that the finger is on, from a press until its release
+    private static GameObject pressed;
+
     public static void Main()
     {
         Launch();
@@ -46,16 +49,24 @@ public static class Program
                 }
                 break;
             case "tap":
-                GameObject panel = Panels.Select(name => GameObject.Find("Canvas/" + name)).LastOrDefault(found => found != null);
-                foreach (var handler in panel == null ? new IPointerDownHandler[0] : panel.GetComponents<IPointerDownHandler>())
+            case "press":
+                pressed = Panels.Select(name => GameObject.Find("Canvas/" + name)).LastOrDefault(found => found != null);
+                foreach (var handler in pressed == null ? new IPointerDownHandler[0] : pressed.GetComponents<IPointerDownHandler>())
                 {
                     handler.OnPointerDown(new PointerEventData());
                 }
+                if (words[0] == "press")
+                {
+                    break;
+                }
                 Engine.Step(Frame);
-                foreach (var handler in panel == null ? new IPointerUpHandler[0] : panel.GetComponents<IPointerUpHandler>())
+                goto case "release";
+            case "release":
+                foreach (var handler in pressed == null ? new IPointerUpHandler[0] : pressed.GetComponents<IPointerUpHandler>())
                 {
                     handler.OnPointerUp(new PointerEventData());
                 }
+                pressed = null;
                 break;
             case "key":
                 Engine.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
@@ -74,7 +85,7 @@ public static class Program
             case "":
                 break;
             default:
-                Engine.Write("commands: wait SECONDS, tap, key NAME, click PATH, show");
+                Engine.Write("commands: wait SECONDS, tap, press, release, key NAME, click PATH, show");
                 break;
         }
     }

@@ -63,5 +63,33 @@ public class PlayTests : GameTest
         Assert.Contains(Turners, t => t.index == 2);
         Vector3 camera = Game.cameraHolder.transform.position;
         Assert.Equal(landed.transform.position.y + 2.8f, camera.y, 2);
+
+        // The view ends 2.8 above each turner landed on, whatever it passes on the way
+        for (int i = 0; i < 2; i++)
+        {
+            Throw();
+            Run("wait 1.5");
+        }
+        Assert.Equal(Game.activeTurner.transform.position.y + 2.8f, Game.cameraHolder.transform.position.y, 2);
+    }
+
+    [Fact]
+    public void APressHeldInFlightThrowsOnLandingAndAReleaseCancelsIt()
+    {
+        Launch();
+        Run("click Canvas/MainScreen/Play");
+        Throw();
+        Run("press", "wait 0.2", "release");
+        WaitUntil(() => Ball.parent != null);
+        Run("wait 0.5");
+        Assert.Equal(1, Score);
+        Assert.NotNull(Ball.parent);
+
+        Throw();
+        Run("press");
+        WaitUntil(() => Score == 2);
+        Run("wait 0.0167");
+        Assert.Null(Ball.parent);
+        Assert.Equal(10, Ball.GetComponent<Rigidbody2D>().velocity.magnitude, 3);
     }
 }
