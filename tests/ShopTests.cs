@@ -96,15 +96,13 @@ public class GiftTests : GameTest
     [Fact]
     public void TheCountdownRunsFromTheSavedDateAndTime()
     {
-        DateTime claimed = DateTime.Now.AddHours(-5);
-        if (claimed.Date != DateTime.Now.Date)
-        {
-            return;
-        }
+        // Claimed up to 5 hours ago, today
+        TimeSpan ago = TimeSpan.FromSeconds(Math.Min(5 * 3600, (int)DateTime.Now.TimeOfDay.TotalSeconds));
         PlayerPrefsManager.SetDate(Today);
-        PlayerPrefsManager.SetTime(claimed.ToString("HH:mm:ss", CultureInfo.InvariantCulture));
+        PlayerPrefsManager.SetTime((DateTime.Now - ago).ToString("HH:mm:ss", CultureInfo.InvariantCulture));
         Launch();
-        Assert.Matches(@"^1[89]:\d\d:\d\d$", TextAt("Canvas/MainScreen/Gift/Text"));
+        int[] left = TextAt("Canvas/MainScreen/Gift/Text").Split(':').Select(int.Parse).ToArray();
+        Assert.InRange(left[0] * 3600 + left[1] * 60 + left[2], 24 * 3600 - ago.TotalSeconds - 5, 24 * 3600 - ago.TotalSeconds);
         Assert.False(Get<Button>("Canvas/MainScreen/Gift").enabled);
 
         // A claim saved yesterday is ready today
