@@ -103,7 +103,6 @@ public static class Scenes
         playArea.AddComponent<Image>();
         playArea.AddComponent<TouchControls>().throwable = throwableObject;
         Text scoreText = Label("Score", canvas, "0");
-        Text coinText = Label("Coins", canvas, "0");
         Text congratsText = Label("Congrats", canvas);
         congratsText.gameObject.AddComponent<Animator>();
         uIManager.settingsButton = ButtonNode("SettingsButton", canvas, () => uIManager.Open(uIManager.settingsDialog)).gameObject;
@@ -144,7 +143,6 @@ public static class Scenes
         GameObject customizeScreen = uIManager.customizeScreen = Node("CustomizeScreen", canvas, active: false);
         CustomizeScreen customize = customizeScreen.AddComponent<CustomizeScreen>();
         customize.customizeText = Label("Title", customizeScreen);
-        customize.coinText = Label("Coins", customizeScreen);
         customize.baseImage = Node("Base", customizeScreen).AddComponent<Image>();
         customize.ballsButton = ButtonNode("BallsTab", customizeScreen, customize.ActivateBallsView);
         customize.ballsText = Label("Text", customize.ballsButton);
@@ -183,6 +181,8 @@ public static class Scenes
         continueOffer.noThanksButton = ButtonNode("NoThanks", continueScreen, continueOffer.NoThanksPressed);
         continueOffer.noThanksText = Label("Text", continueOffer.noThanksButton);
 
+        // One coins text over every screen
+        Text coinText = Label("Coins", canvas, "0");
         GameObject gameOverBlocker = Node("GameOverBlocker", canvas, active: false);
         gameOverBlocker.AddComponent<Image>();
         uIManager.fader = Node("Fader", canvas, active: false);
@@ -256,7 +256,7 @@ public static class Scenes
         adsManager.interstitialStatus = interstitialStatus;
         adsManager.rewardedStatus = rewardedStatus;
         adsManager.requestFrequency = 1;
-        adsManager.coinText = coinText;
+        adsManager.coinText = customize.coinText = coinText;
         dailyRewardManager.localizationManager = localizationManager;
         dailyRewardManager.hours = 24;
         dailyRewardManager.rewardAmount = 50;

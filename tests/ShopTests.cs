@@ -21,12 +21,12 @@ public class ShopTests : GameTest
             Game.SpawnTurner();
         }
         Run("click Canvas/PauseButton", "click Canvas/PauseScreen/Customize", "wait 0.1");
-        Assert.Equal("160", TextAt("Canvas/CustomizeScreen/Coins"));
+        Assert.Equal("160", TextAt("Canvas/Coins"));
         Assert.Equal("50", TextAt(Balls + "Ball1/PriceBackground/Text"));
         Assert.False(Shown(Themes));
 
         Run("click " + Balls + "Ball1");
-        Assert.Equal("110", TextAt("Canvas/CustomizeScreen/Coins"));
+        Assert.Equal("110", TextAt("Canvas/Coins"));
         Assert.False(Shown(Balls + "Ball1/PriceBackground"));
         Assert.True(Shown(Balls + "Ball1/selectedImage"));
         Assert.False(Shown(Balls + "Ball0/selectedImage"));
@@ -34,7 +34,7 @@ public class ShopTests : GameTest
 
         Run("click Canvas/CustomizeScreen/ThemesTab", "click " + Themes + "Theme1");
         Assert.False(Shown(Balls));
-        Assert.Equal("10", TextAt("Canvas/CustomizeScreen/Coins"));
+        Assert.Equal("10", TextAt("Canvas/Coins"));
         Assert.Equal(Game.themeManager.backgroundColors[1], Camera.main.backgroundColor);
         Assert.All(Turners, t => Assert.StartsWith("turner1_", t.transform.Find("Visual").GetComponent<SpriteRenderer>().sprite.name));
         Assert.All(UnityEngine.Object.FindObjectsOfType<Obstacle>(), o => Assert.Equal("obstacle_1", o.transform.Find("Obstacle/Visual").GetComponent<SpriteRenderer>().sprite.name));
@@ -60,7 +60,7 @@ public class ShopTests : GameTest
         // Kept for the next launch
         Launch();
         Run("click Canvas/MainScreen/Customize", "wait 0.1");
-        Assert.Equal("10", TextAt("Canvas/CustomizeScreen/Coins"));
+        Assert.Equal("10", TextAt("Canvas/Coins"));
         Assert.False(Shown(Balls + "Ball1/PriceBackground"));
         Assert.True(Shown(Balls + "Ball2/PriceBackground"));
         Assert.True(Shown(Balls + "Ball0/selectedImage"));
