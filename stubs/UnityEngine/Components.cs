@@ -85,7 +85,7 @@ namespace UnityEngine
         public void Stop() { }
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
