@@ -55,12 +55,12 @@ public static class Program
                 {
                     handler.OnPointerDown(new PointerEventData());
                 }
-                if (words[0] == "press")
+                if (words[0] == "tap")
                 {
-                    break;
+                    Engine.Step(Frame);
+                    Run("release");
                 }
-                Engine.Step(Frame);
-                goto case "release";
+                break;
             case "release":
                 foreach (var handler in pressed == null ? new IPointerUpHandler[0] : pressed.GetComponents<IPointerUpHandler>())
                 {
