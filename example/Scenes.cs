@@ -57,8 +57,8 @@ public static class Scenes
         Node("Visual", throwableObject).AddComponent<SpriteRenderer>();
         Node("Trail", throwableObject).AddComponent<TrailRenderer>().enabled = false;
 
-        GameObject turnerPrefab = Engine.Prefab(Turner("Turner", 0));
-        GameObject obstaclePrefab = Engine.Prefab(Node("Obstacle", null));
+        GameObject turnerPrefab = Turner("Turner", 0);
+        GameObject obstaclePrefab = Node("Obstacle", null);
         Obstacle obstacle = obstaclePrefab.AddComponent<Obstacle>();
         obstacle.turningSpeed = 90;
         obstacle.turningDirection = 1;
@@ -67,7 +67,7 @@ public static class Scenes
         Trigger(obstacleBody, 0.2f);
         obstacleBody.AddComponent<ObstacleAlign>();
         Node("Visual", obstacleBody).AddComponent<SpriteRenderer>();
-        GameObject spikePrefab = Engine.Prefab(Node("Spike", null, 0, 0, "Spike"));
+        GameObject spikePrefab = Node("Spike", null, 0, 0, "Spike");
         spikePrefab.AddComponent<Spike>();
         Trigger(spikePrefab, 0.15f);
         Node("Visual", spikePrefab).AddComponent<SpriteRenderer>();
@@ -227,9 +227,9 @@ public static class Scenes
         gameManager.firstTurner = firstTurner;
         gameManager.throwable = throwableObject;
         gameManager.activeTurner = firstTurner;
-        gameManager.turnerPrefab = turnerPrefab;
-        gameManager.obstaclePrefab = obstaclePrefab;
-        gameManager.spikePrefab = spikePrefab;
+        gameManager.turnerPrefab = Engine.Prefab(turnerPrefab);
+        gameManager.obstaclePrefab = Engine.Prefab(obstaclePrefab);
+        gameManager.spikePrefab = Engine.Prefab(spikePrefab);
         gameManager.cameraHolder = cameraHolder;
         gameManager.camera = camera;
         gameManager.scoreText = scoreText;

@@ -87,6 +87,7 @@ public class DifficultyTests : GameTest
             }
         }
         Assert.InRange(spawned.Count(t => t.obstacles.Count > 0), 30, 55);
+        Assert.Equal(spawned.Sum(t => t.obstacles.Count), GameObject.FindGameObjectsWithTag("Obstacle").Length);
         Assert.Contains(spawned, t => t.transform.Cast<Transform>().Count(c => c.tag == "Spike") > 1);
     }
 }
