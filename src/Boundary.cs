@@ -30,7 +30,7 @@ public class Boundary : MonoBehaviour {
             // next throw.
             other.gameObject.GetComponent<Throwable>().hasHitWall = false;
             other.gameObject.SetActive(false);
-            other.gameObject.GetComponentInChildren<TrailRenderer>().enabled = false;
+            other.gameObject.GetComponentInChildren<TrailRenderer>(true).enabled = false;
             gameManager.gameOverBlocker.SetActive(true);
 
             // Vibrate on game over

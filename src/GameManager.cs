@@ -263,10 +263,9 @@ public class GameManager : MonoBehaviour
         throwableScript.originTurner = activeTurner;
         gameOverBlocker.SetActive(false);
         throwable.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-        throwable.GetComponent<Animator>().SetTrigger("Continue");
-        // Resetting the trigger straight after setting it stops a stale Continue from firing on a
-        // later animator state.
+        // Resetting the trigger before setting it clears a stale Continue, so only this one fires.
         throwable.GetComponent<Animator>().ResetTrigger("Continue");
+        throwable.GetComponent<Animator>().SetTrigger("Continue");
         throwableScript.Align();
         throwableScript.isDeactivated = false;
     }

@@ -223,7 +223,7 @@ public class Throwable : MonoBehaviour {
 
 		float md = transform.parent.GetComponent<CircleCollider2D> ().radius + GetComponent<CircleCollider2D> ().radius;
 
-		Vector3 d = (transform.localPosition - transform.parent.position).normalized;
+		Vector3 d = transform.localPosition.normalized;
 
 		float angle = Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg;
 

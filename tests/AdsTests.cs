@@ -13,6 +13,7 @@ public class ContinueTests : GameTest
         Turner active = Game.activeTurner.GetComponent<Turner>();
         Output();
         Miss("Canvas/ContinueScreen");
+        Vector3 towardLost = (Ball.position - active.transform.position).normalized;
 
         Assert.Equal("Continue", TextAt("Canvas/ContinueScreen/WatchAd/Text"));
         Assert.Equal("No, thanks", TextAt("Canvas/ContinueScreen/NoThanks/Text"));
@@ -27,11 +28,15 @@ public class ContinueTests : GameTest
         Assert.False(Shown("Canvas/GameOverBlocker"));
         Assert.True(Ball.gameObject.activeSelf);
         Assert.Equal(active.transform, Ball.parent);
+        // Back on the rim on the side where it left the view
+        Assert.True(Vector3.SqrMagnitude((Ball.position - active.transform.position).normalized - towardLost) < 0.001f);
         Assert.Equal(2, Score);
         Assert.True(Get<Button>("Canvas/PauseButton").interactable);
 
-        // A second failure in the run goes straight to game over
         Run("wait 1.1");
+        Assert.Contains("Continue", Ball.GetComponent<Animator>().triggers);
+
+        // A second failure in the run goes straight to game over
         Throw();
         PutInThePath(Game.obstaclePrefab);
         WaitFor("Canvas/GameOverScreen");

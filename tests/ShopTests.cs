@@ -47,7 +47,7 @@ public class ShopTests : GameTest
     {
         PlayerPrefsManager.AddMoney(60);
         Launch();
-        Run("click Canvas/MainScreen/Customize", "wait 0.1", "click " + Balls + "Ball1", "click " + Balls + "Ball2");
+        Run("click Canvas/MainScreen/Customize", "wait 0.1", "click " + Balls + "Ball1", "click " + Balls + "Ball2", "wait 0.02");
         Assert.Contains("NoMoney", Get<Animator>(Balls + "Ball2").triggers);
         Assert.Equal(10, PlayerPrefsManager.GetMoney());
         Assert.DoesNotContain("2", PlayerPrefsManager.GetBoughtBalls());

@@ -11,7 +11,8 @@ namespace UnityEngine
 {
     /// <summary>
     /// Keeps its parameters; an animation event that the scene gives a trigger, or the clip that
-    /// plays on start (trigger null), sends its method to the object after the clip's length.
+    /// plays on start (trigger null), sends its method to the object after the clip's length. A
+    /// trigger is taken at the animator's next update, and a reset before then clears it.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -20,19 +21,16 @@ namespace UnityEngine
         private readonly List<Event> playing = new List<Event>();
         public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public readonly List<string> triggers = new List<string>();
+        private readonly List<string> pending = new List<string>();
 
         public void AddEvent(string trigger, float time, string method)
         {
             events.Add(new Event { trigger = trigger, time = time, method = method });
         }
 
-        public void SetTrigger(string name)
-        {
-            triggers.Add(name);
-            playing.AddRange(events.Where(e => e.trigger == name).Select(e => new Event { trigger = name, time = e.time, method = e.method }));
-        }
+        public void SetTrigger(string name) { pending.Add(name); }
 
-        public void ResetTrigger(string name) { playing.RemoveAll(e => e.trigger == name); }
+        public void ResetTrigger(string name) { pending.RemoveAll(t => t == name); }
 
         public void SetBool(string name, bool value) { bools[name] = value; }
 
@@ -40,6 +38,12 @@ namespace UnityEngine
 
         private void Update()
         {
+            foreach (string name in pending)
+            {
+                triggers.Add(name);
+                playing.AddRange(events.Where(e => e.trigger == name).Select(e => new Event { trigger = name, time = e.time, method = e.method }));
+            }
+            pending.Clear();
             foreach (var e in playing.ToArray())
                 if ((e.time -= Time.deltaTime) <= 0 && playing.Remove(e)) gameObject.SendMessage(e.method);
         }

@@ -94,13 +94,14 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
-        public T GetComponentInChildren<T>()
+        /// <summary>Like the engine, looks on active objects only unless told to include inactive ones.</summary>
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            T found = GetComponent<T>();
+            T found = includeInactive || activeInHierarchy ? GetComponent<T>() : default(T);
             foreach (Transform child in transform.children)
             {
                 if (found != null) break;
-                found = child.gameObject.GetComponentInChildren<T>();
+                found = child.gameObject.GetComponentInChildren<T>(includeInactive);
             }
             return found;
         }
@@ -132,7 +133,7 @@ namespace UnityEngine
         public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return gameObject.tag; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
     }
 
     public class Behaviour : Component
