@@ -139,9 +139,7 @@ public class GameManager : MonoBehaviour
     public void SpawnTurner()
     {
         // Set positions based on a random size
-        float randomSize;
-
-        randomSize = Random.Range(minTurnerSize, maxTurnerSize);
+        float randomSize = Random.Range(minTurnerSize, maxTurnerSize);
 
         // The spawn band spans half the orthographic size either side of the camera, shrunk by the
         // scaled collider radius and extraSpace so a turner of this size stays inside it. With

@@ -41,7 +41,7 @@ public class Throwable : MonoBehaviour {
 
 		// Taken before detaching because it needs the parent. The launch is along the radius, away
 		// from the turner centre.
-		Vector2 v = (Vector2)(gameObject.transform.position - transform.parent.position);
+		Vector2 v = gameObject.transform.position - transform.parent.position;
 
 		transform.parent = null;
 
