@@ -50,9 +50,9 @@ public class Boundary : MonoBehaviour {
         {
             // Obstacles are destroyed with their turner so none are left behind once the turner is
             // gone.
-            foreach(GameObject hitObs in other.GetComponent<Turner>().obstacles)
+            foreach(GameObject obstacle in other.GetComponent<Turner>().obstacles)
             {
-                Destroy(hitObs);
+                Destroy(obstacle);
             }
             Destroy(other.gameObject);
         }

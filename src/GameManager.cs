@@ -436,13 +436,13 @@ public class GameManager : MonoBehaviour
 
         int randomSpikeCount = Random.Range(0, maxSpikeCount + 1);
 
-        Vector2 placeholder = new Vector2(newTurner.transform.position.x, newTurner.transform.position.y);
+        Vector2 turnerPosition = new Vector2(newTurner.transform.position.x, newTurner.transform.position.y);
 
         for (int i = 0; i < randomSpikeCount; i++)
         {
             // A random point near the centre only gives a direction; the spike is then pushed onto
             // the circle edge and rotated to face outward.
-            GameObject newSpike = Instantiate(spikePrefab, placeholder + Random.insideUnitCircle, Quaternion.identity);
+            GameObject newSpike = Instantiate(spikePrefab, turnerPosition + Random.insideUnitCircle, Quaternion.identity);
             SetSpikeSprite(int.Parse(PlayerPrefsManager.GetTheme()), newSpike.GetComponent<Spike>());
             Vector3 newSpikeDirection = (newSpike.transform.position - newTurner.transform.position).normalized;
             float angle = Mathf.Atan2(newSpikeDirection.y, newSpikeDirection.x) * Mathf.Rad2Deg;

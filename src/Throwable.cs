@@ -176,11 +176,11 @@ public class Throwable : MonoBehaviour {
 
 			// Snaps onto the rim with centre distance equal to the summed radii, e.g. 1.5 + 0.25 =
 			// 1.75.
-			float md = other.transform.GetComponent<CircleCollider2D> ().radius + GetComponent<CircleCollider2D> ().radius;
+			float rimDistance = other.transform.GetComponent<CircleCollider2D> ().radius + GetComponent<CircleCollider2D> ().radius;
 
 			Vector3 v = (transform.position - other.transform.position).normalized;
 
-			transform.position = other.transform.position + v * md;
+			transform.position = other.transform.position + v * rimDistance;
 
 			transform.parent = other.transform;
 
@@ -221,7 +221,7 @@ public class Throwable : MonoBehaviour {
 
 	public void Align() {
 
-		float md = transform.parent.GetComponent<CircleCollider2D> ().radius + GetComponent<CircleCollider2D> ().radius;
+		float rimDistance = transform.parent.GetComponent<CircleCollider2D> ().radius + GetComponent<CircleCollider2D> ().radius;
 
 		Vector3 d = transform.localPosition.normalized;
 
@@ -230,7 +230,7 @@ public class Throwable : MonoBehaviour {
 		// The -90 offset makes local up point away from the parent.
 		transform.localRotation =  Quaternion.Euler(0, 0, angle - 90);		
 
-		transform.localPosition = d * md;
+		transform.localPosition = d * rimDistance;
 
 	}
 
